@@ -28,7 +28,7 @@ public class CameraManager : MonoBehaviour {
 	void FixedUpdate ()
 	{
 		// Frozen while cam2 is active or results are shown.
-		if ((CGame.gameManager.camMode == eCamMode.cam2) || (CGame.gameManager.State == GameManager.eState.showingResults))
+		if ((CGame.gameManager.camMode == eCamMode.cam2) || (CGame.gameManager.State == GameManager.eState.success) || (CGame.gameManager.State == GameManager.eState.failed))
 			return;
 		
 		if (hT != null)

@@ -211,7 +211,7 @@ public class GameManager : MonoBehaviour {
 		{
 			soldiers = GameObject.FindGameObjectsWithTag("Soldier");
 		}
-		else if(mission.Mode == Mission.eMissionMode.RescueSoldiers)
+		else if(mission.Mode == Mission.eMissionMode.RescueHostages)
 		{
 			soldiers = GameObject.FindGameObjectsWithTag("Soldier");
 		}
@@ -929,7 +929,7 @@ public class GameManager : MonoBehaviour {
             helicopter = null;
         }
 
-        if (type != HelicopterInfo.eType.none) {
+        if (type != HelicopterInfo.eType.None) {
             if (User.IsHelicopterUnlocked(type)) {
                 helicopter = Instantiate(Storage.Instance.GetHelicopterPrefab(type), new Vector3(0, 1, 0), transform.rotation) as Helicopter;
                 helicopter.transform.parent = transform;
@@ -994,7 +994,7 @@ public class GameManager : MonoBehaviour {
             weapon = null;
         }
 
-        if (type != WeaponInfo.eType.none) {
+        if (type != WeaponInfo.eType.None) {
             if (User.IsWeaponUnlocked(type)) {
                 // The weapon is parented to the playable child, so it follows the visible body.
                 weapon = Instantiate(Storage.Instance.GetWeaponPrefab(type), helicopter.transform.position + helicopter.WeaponPosition, Quaternion.Euler(0, 180, 180)) as HeliWeapon;

@@ -105,7 +105,7 @@ public class HeliWeapon : MonoBehaviour
             attacking = false;
         }
 
-        if (attacking && CGame.gameManager.State != GameManager.eGameState.Death)
+        if (attacking && CGame.gameManager.State != GameManager.eState.failed)
         {
             rotSpeed += Time.deltaTime;
             // Turn speed ramps by 1 per second from 2 up to 20 while attacking, and resets to 2

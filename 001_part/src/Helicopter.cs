@@ -341,9 +341,9 @@ public class Helicopter : MonoBehaviour
 			if (rotorSound != null) 
 			{
 				rotorSound.start();
-				rotorSound.getParameter("speed", ref rotorSpeed);
-				rotorSound.getParameter("Distance", ref rotorDistance);
-				rotorSound.getParameter("Reverb", ref rotorReverb);
+				rotorSound.getParameter("speed", out rotorSpeed);
+				rotorSound.getParameter("Distance", out rotorDistance);
+				rotorSound.getParameter("Reverb", out rotorReverb);
 				UpdateRotorReverb();
 			}
 		}

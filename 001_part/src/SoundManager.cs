@@ -199,9 +199,9 @@ public class SoundManager : MonoBehaviour
             FMOD.Studio.ParameterInstance explosion = null, distance = null, reverb = null;
             // explosion and distance are used without a null check, so the event must expose both
             // parameters; Reverb is optional.
-            instance.getParameter("Explosion", ref explosion);
-            instance.getParameter("Distance", ref distance);
-            instance.getParameter("Reverb", ref reverb);
+            instance.getParameter("Explosion", out explosion);
+            instance.getParameter("Distance", out distance);
+            instance.getParameter("Reverb", out reverb);
 
             explosion.setValue(pExplosion);
 
@@ -226,7 +226,7 @@ public class SoundManager : MonoBehaviour
         if (instance != null)
         {
             FMOD.Studio.ParameterInstance radioEvent = null;
-            instance.getParameter("RadioEvent", ref radioEvent);
+            instance.getParameter("RadioEvent", out radioEvent);
             radioEvent.setValue(pParam);
 
             instance.start();
@@ -277,7 +277,7 @@ public class SoundManager : MonoBehaviour
         if (instance != null)
         {
             FMOD.Studio.ParameterInstance radioEvent = null;
-            instance.getParameter("GUI_Event", ref radioEvent);
+            instance.getParameter("GUI_Event", out radioEvent);
             radioEvent.setValue(pParam);
 
             instance.start();

@@ -1,0 +1,5 @@
+public enum eCamMode
+{
+	cam1,
+	cam2
+}

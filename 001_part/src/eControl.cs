@@ -1,0 +1,5 @@
+public enum eControl
+{
+	amateur,
+	pro
+}

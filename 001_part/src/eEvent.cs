@@ -1,0 +1,5 @@
+public enum eEvent
+{
+	levelComplete,
+	levelFail
+}

@@ -1,0 +1,5 @@
+public enum eIAP
+{
+	Huey,
+	Chinook
+}
