@@ -1,0 +1,206 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The scenes by build index, built as the least the scripts look for: 1 the menu, 2 the tutorial,
+/// 3..27 the missions (by their Mission's mode). Objects are made in the order their Awakes need:
+/// camera and sound before CGame (CGame.Awake plays sound and starts the camera's PostEffect).
+/// </summary>
+public static class Scenes
+{
+	const int GroundLayer = 9;
+
+	public static void Register()
+	{
+		Prefabs.RegisterResources();
+		Host.RegisterScene((int)CGame.eApplicationLevel.menu, Menu);
+		for (int i = (int)CGame.eApplicationLevel.tutorial; i <= (int)CGame.eApplicationLevel.mission25; i++)
+		{
+			int appLevel = i;
+			Host.RegisterScene(appLevel, () => Level(appLevel));
+		}
+	}
+
+	static GameObject Obj(string name, float x, float y, float z, Transform parent)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent;
+		go.transform.position = new Vector3(x, y, z);
+		return go;
+	}
+
+	static GameObject Put(Component prefab, float x, float y, float z, Transform parent)
+	{
+		return Put(prefab.gameObject, x, y, z, parent);
+	}
+
+	static GameObject Put(GameObject prefab, float x, float y, float z, Transform parent)
+	{
+		GameObject go = Object.Instantiate(prefab, new Vector3(x, y, z), Quaternion.identity) as GameObject;
+		go.transform.parent = parent;
+		return go;
+	}
+
+	static BoxCollider Box(GameObject go, Vector3 size, Vector3 center, bool trigger)
+	{
+		BoxCollider c = go.AddComponent<BoxCollider>();
+		c.size = size;
+		c.center = center;
+		c.isTrigger = trigger;
+		return c;
+	}
+
+	/// <summary>
+	/// Main camera, sound, Storage and CGame with its prefabs.
+	/// </summary>
+	static void Common()
+	{
+		GameObject cam = Obj("Main Camera", 0, 3, -12, null);
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		cam.AddComponent<PostEffect>();
+
+		Obj("SoundManager", 0, 0, 0, null).AddComponent<SoundManager>();
+
+		Storage storage = Obj("Storage", 0, 0, 0, null).AddComponent<Storage>();
+		storage.go_controller_arrow = Prefabs.ControllerArrow();
+		storage.p_helicopters = new List<Helicopter>();
+		foreach (HelicopterInfo.eType t in new[] { HelicopterInfo.eType.Scout, HelicopterInfo.eType.Huey, HelicopterInfo.eType.Chinook, HelicopterInfo.eType.TheCrane })
+		{
+			storage.p_helicopters.Add(Prefabs.Helicopter(t));
+		}
+		storage.p_weapons = new List<HeliWeapon>();
+		foreach (WeaponInfo.eType t in new[] { WeaponInfo.eType.M60, WeaponInfo.eType.Minigun, WeaponInfo.eType.Rocket, WeaponInfo.eType.TOW })
+		{
+			storage.p_weapons.Add(Prefabs.Weapon(t));
+		}
+		storage.p_dogtag = Prefabs.Dogtag();
+
+		CGame game = Obj("CGame", 0, 0, 0, null).AddComponent<CGame>();
+		game.soldierPrefab = Prefabs.Soldier();
+		game.p_PopupLayer = GUIPrefabs.PopupLayer();
+		game.p_MenuLayer = GUIPrefabs.MenuLayer();
+		game.materialQueue = new Material[0];
+		GameObject hint = Put(Prefabs.GamepadHint(), 0, 0, 0, null);
+		hint.SetActive(false);
+		game.GamepadCanvas = hint.GetComponent<GamepadHint>();
+	}
+
+	static void Menu()
+	{
+		Common();
+	}
+
+	/// <summary>
+	/// The tutorial and the missions: the helicopter starts at (0, 1, 0) over the safe zone; the
+	/// mode's soldiers, cargo or convoy lie to the right (the tutorial's soldiers to the left), the
+	/// enemies to the left.
+	/// </summary>
+	static void Level(int appLevel)
+	{
+		Mission mission = Mission.GetMissionByApplevel(appLevel);
+		bool tutorial = mission.AppLevel == CGame.eApplicationLevel.tutorial;
+
+		Common();
+
+		GameObject gmo = Obj("GameManager", 0, 0, 0, null);
+		GameManager gm = gmo.AddComponent<GameManager>();
+		gm.control = GameManager.cMode.Hold;
+		gm.p_HUD = GUIPrefabs.HUD();
+		gm.ropePrefabs = Prefabs.Ropes();
+		gm.flag = new GameObject[0];
+		gm.flagPos = new Transform[0];
+		gm.maxWindSpeed = 0.15f;
+		gmo.AddComponent<CameraManager>().groundLayer = 1 << GroundLayer;
+		gmo.AddComponent<CameraManager1>().groundLayer = 1 << GroundLayer;
+		if (mission.AmbientType == Mission.eAmbient.jungle_rain)
+		{
+			gm.thunder = Put(Prefabs.Thunder(), 0, 0, 0, null).GetComponent<ThunderManager>();
+		}
+		if (tutorial)
+		{
+			Obj("Tutorial", 0, 0, 0, null).AddComponent<Tutorial>();
+		}
+
+		Transform map = Obj("map", 0, 0, 0, null).transform;
+		Transform entities = Obj("entities", 0, 0, 0, map).transform;
+
+		GameObject ground = Obj("ground", 0, -5, 0, map);
+		ground.tag = "Ground";
+		ground.layer = GroundLayer;
+		Box(ground, new Vector3(1000, 10, 60), Vector3.zero, false);
+
+		// The soldiers it unloads run to its first child.
+		GameObject zone = Obj("safezone", 0, 0, 0, map);
+		Box(zone, new Vector3(10, 10, 10), new Vector3(0, 5, 0), true);
+		zone.AddComponent<SafeZone>();
+		Obj("exit", 0, 0, 6, zone.transform);
+
+		if (tutorial)
+		{
+			for (int i = 0; i < 4; i++)
+			{
+				Put(Prefabs.Soldier(), -55 - 2 * i, 0, 0, entities);
+			}
+			return;
+		}
+
+		switch (mission.Mode)
+		{
+		case Mission.eMissionMode.RescueHostages:
+			for (int i = 0; i < 3; i++)
+			{
+				Put(Prefabs.Soldier(), 20 + 2 * i, 0, 0, entities);
+			}
+			// From mission 4 on, when a gun is to be had: two more in a cage near the jeep.
+			if (mission.Level >= 4)
+			{
+				Put(Prefabs.Cage(), -25, 0, 1, entities);
+				Put(Prefabs.Soldier(), -25, 0, 1, entities);
+				Put(Prefabs.Soldier(), -25, 0, 1, entities);
+			}
+			break;
+		case Mission.eMissionMode.Cargo:
+			Put(Prefabs.Crate(), 18, 0, 0, entities);
+			Put(Prefabs.Crate(), 26, 0, 0, entities);
+			break;
+		case Mission.eMissionMode.Convoj:
+			Convoy(entities);
+			break;
+		}
+
+		// Dogtag places: the first straight above the start.
+		float[] places = { 0, 6, -12, 3, 10, 8, 30, 4, -30, 2 };
+		for (int i = 0; i < places.Length; i += 2)
+		{
+			gm.dogtagPlaces.Add(Obj("dogtag" + i / 2, places[i], places[i + 1], 0, map).transform);
+		}
+
+		Put(Prefabs.Jeep(), -40, 0, 2, entities);
+		Put(Prefabs.Tank(), -60, 0, 3, entities);
+	}
+
+	/// <summary>
+	/// /ConvoyManager with its route to the right (waypoint triggers 15 apart) and a convoy at the
+	/// spawn point; two soldiers wait beside the road, one close to the start.
+	/// </summary>
+	static void Convoy(Transform entities)
+	{
+		GameObject cmo = Obj("ConvoyManager", 0, 0, 0, null);
+		ConvoyManager cm = cmo.AddComponent<ConvoyManager>();
+		cm.waypoints = new Transform[4];
+		for (int i = 0; i < cm.waypoints.Length; i++)
+		{
+			GameObject wp = Obj("waypoint" + i, 35 + 15 * i, 0, 0, cmo.transform);
+			wp.tag = "Waypoint";
+			Box(wp, new Vector3(2, 6, 30), new Vector3(0, 3, 0), true);
+			cm.waypoints[i] = wp.transform;
+		}
+		cm.convoySpawnPoint = Obj("spawn", 25, 0, 0, cmo.transform).transform;
+		cm.convoyPrefabs = new GameObject[] { Prefabs.ConvoyJeep() };
+		Put(Prefabs.ConvoyJeep(), 25, 0, 0, entities);
+
+		Put(Prefabs.Soldier(), 29, 0, 3, entities);
+		Put(Prefabs.Soldier(), 55, 0, 3, entities);
+	}
+}
