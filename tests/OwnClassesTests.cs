@@ -34,10 +34,11 @@ public class OwnClassesTests
 		User.CompleteMission(3, 60f);
 		Assert.Equal(50f, User.GetMissionTime(3));
 		User.CompleteMission(3, 42.5f);
-		User.RegisterDogtag(3, 1);
-		User.RegisterDogtag(3, 4);
-		User.RegisterDogtag(0, 2);
 		User.Save();
+		// A find is saved at once, a second one in the same level too.
+		User.RegisterDogtag(3, 1);
+		User.RegisterDogtag(0, 2);
+		User.RegisterDogtag(3, 4);
 
 		// As on a new start: the statics are gone, the prefs file is read again.
 		User.dogtagData = new List<DogtagData>();

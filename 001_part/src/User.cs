@@ -186,6 +186,7 @@ public class User
 			if(dt.level == level)
 			{
 				dt.places.Add(place);
+				Save();
 				return;
 			}
 		}
