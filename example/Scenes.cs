@@ -41,15 +41,6 @@ public static class Scenes
 		return go;
 	}
 
-	static BoxCollider Box(GameObject go, Vector3 size, Vector3 center, bool trigger)
-	{
-		BoxCollider c = go.AddComponent<BoxCollider>();
-		c.size = size;
-		c.center = center;
-		c.isTrigger = trigger;
-		return c;
-	}
-
 	/// <summary>
 	/// Main camera, sound, Storage and CGame with its prefabs.
 	/// </summary>
@@ -128,11 +119,11 @@ public static class Scenes
 		GameObject ground = Obj("ground", 0, -5, 0, map);
 		ground.tag = "Ground";
 		ground.layer = GroundLayer;
-		Box(ground, new Vector3(1000, 10, 60), Vector3.zero, false);
+		Prefabs.Box(ground, new Vector3(1000, 10, 60), Vector3.zero, false);
 
 		// The soldiers it unloads run to its first child.
 		GameObject zone = Obj("safezone", 0, 0, 0, map);
-		Box(zone, new Vector3(10, 10, 10), new Vector3(0, 5, 0), true);
+		Prefabs.Box(zone, new Vector3(10, 10, 10), new Vector3(0, 5, 0), true);
 		zone.AddComponent<SafeZone>();
 		Obj("exit", 0, 0, 6, zone.transform);
 
@@ -193,7 +184,7 @@ public static class Scenes
 		{
 			GameObject wp = Obj("waypoint" + i, 35 + 15 * i, 0, 0, cmo.transform);
 			wp.tag = "Waypoint";
-			Box(wp, new Vector3(2, 6, 30), new Vector3(0, 3, 0), true);
+			Prefabs.Box(wp, new Vector3(2, 6, 30), new Vector3(0, 3, 0), true);
 			cm.waypoints[i] = wp.transform;
 		}
 		cm.convoySpawnPoint = Obj("spawn", 25, 0, 0, cmo.transform).transform;

@@ -32,7 +32,7 @@ public static class Prefabs
 		return go;
 	}
 
-	static BoxCollider Box(GameObject go, Vector3 size, Vector3 center, bool trigger)
+	public static BoxCollider Box(GameObject go, Vector3 size, Vector3 center, bool trigger)
 	{
 		BoxCollider c = go.AddComponent<BoxCollider>();
 		c.size = size;
