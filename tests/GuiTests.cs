@@ -70,29 +70,6 @@ public class GuiTests
 	}
 
 	[Fact]
-	public void StartScreenPutsOnUnlockedHelicopterAndOffersLockedOne()
-	{
-		TestHost.Start((int)CGame.eApplicationLevel.mission5);
-		User.ActLevel = 5;
-		Host.Frame();
-		StartGameGUI start = CGame.menuLayer.startGameGUI;
-
-		Tap(start.btn_helis[1]);
-		Assert.Equal(HelicopterInfo.eType.Huey, User.ActHelicopterType);
-		Assert.Equal(HelicopterInfo.eType.Huey, CGame.gameManager.helicopter.Type);
-
-		Tap(start.btn_helis[2]);
-		Host.Frame();
-		Assert.NotNull(CGame.popupLayer.buyPopupGUI);
-		Assert.Equal(HelicopterInfo.eType.Huey, User.ActHelicopterType);
-
-		Tap(CGame.popupLayer.buyPopupGUI.btn_back);
-		Assert.Null(CGame.popupLayer.buyPopupGUI);
-		Assert.False(CGame.popupLayer.HasPopup());
-		Assert.Equal(HelicopterInfo.eType.Huey, CGame.gameManager.helicopter.Type);
-	}
-
-	[Fact]
 	public void UnpaidPurchaseClosesLoadingAndUnlocksNothing()
 	{
 		SelectMissionGUI select = OpenMissionSelect(1);

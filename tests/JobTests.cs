@@ -51,9 +51,6 @@ public class JobTests
 	}
 
 	/// <summary>
-	/// Keeps the helicopter about height y by holding both sides below it and letting go above it.
-	/// </summary>
-	/// <summary>
 	/// Follows the target from about height y, drifting toward it (and up to 8 higher) while more than 5 away, as a
 	/// player would, until done.
 	/// </summary>
@@ -362,20 +359,6 @@ public class JobTests
 		CreditsGUI credits = Find<CreditsGUI>();
 		Assert.NotNull(credits);
 		Assert.Contains(GameCredits.GetGameCredits()[0].Names[0], credits.lbl_credits.text);
-	}
-
-	[Fact]
-	public void Purchase_AnsweredUnpaid_UnlocksNothing()
-	{
-		TestHost.Start(1);
-		PlayerPrefs.SetInt("TUTORIAL_PLAYED", 1);
-		Host.Run(0.5f);
-		Tap(Find<MainMenuGUI>().btn_play);
-		Tap(Find<SelectMissionGUI>().btn_buy);
-		Host.Run(0.5f);
-		Assert.Null(Find<PurchaseLoadingGUI>());
-		Assert.False(User.HasIAP_Chinook);
-		Assert.False(User.IsHelicopterUnlocked(HelicopterInfo.eType.Chinook));
 	}
 
 	[Fact]
