@@ -13,16 +13,9 @@ namespace UnityEngine
 		JoystickButton12, JoystickButton13, JoystickButton14, JoystickButton15
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
-		public float deltaTime;
-		public int tapCount;
-		public TouchPhase phase;
 	}
 
 	public static class Input
@@ -34,7 +27,7 @@ namespace UnityEngine
 		internal static string[] joystickNames = new string[0];
 		static HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		static Touch[] touchList = new Touch[0];
-		static bool mouse0, mouse0Down, mouse0Up;
+		static bool mouse0, mouse0Up;
 
 		public static bool multiTouchEnabled = true;
 
@@ -47,8 +40,6 @@ namespace UnityEngine
 		public static Touch GetTouch(int index) => touchList[index];
 
 		public static Vector3 mousePosition { get; private set; }
-		public static bool GetMouseButton(int button) => button == 0 && mouse0;
-		public static bool GetMouseButtonDown(int button) => button == 0 && mouse0Down;
 		public static bool GetMouseButtonUp(int button) => button == 0 && mouse0Up;
 
 		public static string[] GetJoystickNames() => (string[])joystickNames.Clone();
@@ -61,7 +52,6 @@ namespace UnityEngine
 			held = new HashSet<KeyCode>(nextKeys);
 			touchList = nextTouches;
 			mousePosition = nextMousePosition;
-			mouse0Down = nextMouse0 && !mouse0;
 			mouse0Up = !nextMouse0 && mouse0;
 			mouse0 = nextMouse0;
 		}
@@ -70,7 +60,7 @@ namespace UnityEngine
 		{
 			down.Clear();
 			up.Clear();
-			mouse0Down = mouse0Up = false;
+			mouse0Up = false;
 		}
 
 		internal static void Reset()

@@ -10,7 +10,6 @@ namespace UnityEngine
 		public float mass = 1f;
 		public float drag;
 		public float angularDrag = 0.05f;
-		public bool useGravity = true;
 		public bool isKinematic;
 		public bool detectCollisions = true;
 		public RigidbodyConstraints constraints;
@@ -44,7 +43,7 @@ namespace UnityEngine
 			accel = deltaV = angAccel = deltaW = Vector3.zero;
 			jointTo = null;
 			if (isKinematic) return;
-			if (useGravity) a += Physics.gravity;
+			a += Physics.gravity;
 			velocity += a * dt + dv;
 			angularVelocity += aw * dt + dw;
 			velocity *= Math.Max(0f, 1f - drag * dt);
