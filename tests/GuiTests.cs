@@ -136,4 +136,20 @@ public class GuiTests
 		Assert.False(CGame.popupLayer.HasPauseGUI());
 		Assert.Equal(1f, Time.timeScale);
 	}
+
+	[Fact]
+	public void OneBackPressClosesOnlyTheBuyPopup()
+	{
+		TestHost.Start((int)CGame.eApplicationLevel.mission1);
+		Host.Run(1.1f);
+		Tap(CGame.menuLayer.startGameGUI.btn_helis[2]);
+		Host.Run(1.1f);
+		Assert.NotNull(CGame.popupLayer.buyPopupGUI);
+
+		Press(KeyCode.Escape);
+		Host.Run(0.5f);
+		Assert.True(CGame.popupLayer.buyPopupGUI == null);
+		Assert.Equal((int)CGame.eApplicationLevel.mission1, Application.loadedLevel);
+		Assert.NotNull(CGame.menuLayer.startGameGUI);
+	}
 }

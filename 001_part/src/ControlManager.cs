@@ -30,7 +30,7 @@ public static class ControlManager
 	public static float sleep;
 
 	/// <summary>
-	/// Set before each press is sent; the first GUI layer that handles it clears it.
+	/// Set once a frame before the presses are sent; the first GUI layer that handles one clears it.
 	/// </summary>
 	public static bool ControlManagerUpdateInput;
 
@@ -108,6 +108,7 @@ public static class ControlManager
 				OnControllerConnected(connected);
 		}
 
+		ControlManagerUpdateInput = true;
 		for (int i = 0; i < held.Length; i++)
 		{
 			bool now = IsHeld(profile, (eControlButton)i);
@@ -115,7 +116,6 @@ public static class ControlManager
 			held[i] = now;
 			if (pressed && sleep <= 0f)
 			{
-				ControlManagerUpdateInput = true;
 				if (OnButtonPressed != null)
 					OnButtonPressed((eControlButton)i);
 			}
