@@ -8,6 +8,7 @@ using UnityEngine;
 /// </summary>
 public static class Scenes
 {
+	const int ZoneLayer = 2;
 	const int GroundLayer = 9;
 
 	public static void Register()
@@ -123,6 +124,7 @@ public static class Scenes
 
 		// The soldiers it unloads run to its first child.
 		GameObject zone = Obj("safezone", 0, 0, 0, map);
+		zone.layer = ZoneLayer;
 		Prefabs.Box(zone, new Vector3(10, 10, 10), new Vector3(0, 5, 0), true);
 		zone.AddComponent<SafeZone>();
 		Obj("exit", 0, 0, 6, zone.transform);
@@ -184,6 +186,7 @@ public static class Scenes
 		{
 			GameObject wp = Obj("waypoint" + i, 35 + 15 * i, 0, 0, cmo.transform);
 			wp.tag = "Waypoint";
+			wp.layer = ZoneLayer;
 			Prefabs.Box(wp, new Vector3(2, 6, 30), new Vector3(0, 3, 0), true);
 			cm.waypoints[i] = wp.transform;
 		}

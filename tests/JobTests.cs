@@ -215,6 +215,16 @@ public class JobTests
 	}
 
 	[Fact]
+	public void Camera_TargetsASoldierNear_NeverTheHelicopterOrTheGround()
+	{
+		Play(3);
+		Until(() => Pos.y > 10f, 4, L, R);
+		Until(() => Pos.x > 12f, 12, R);
+		Assert.True(Until(() => CGame.cameraManager.target != null, 6));
+		Assert.Equal("Soldier", CGame.cameraManager.target.tag);
+	}
+
+	[Fact]
 	public void Cargo_HookTakesCrate_SafeZoneTakesItIn()
 	{
 		Play(5, 3);

@@ -5,11 +5,28 @@ using UnityEngine;
 /// <summary>
 /// The project's non-GUI prefabs, built as blank placeholders (no meshes) with their components wired
 /// as the editor would. Each is made once with Host.MakePrefab and kept.
-/// Child triggers carry a kinematic Rigidbody of their own, so their messages stay on their object.
+/// Child triggers carry a kinematic Rigidbody of their own, so their messages stay on their object;
+/// the helicopter's awake triggers are part of its body instead, so they meet none of its colliders.
 /// </summary>
 public static class Prefabs
 {
+	const int ZoneLayer = 2;
 	const int GroundLayer = 9;
+	const int HeliTriggerLayer = 10;
+	const int ProjectileLayer = 11;
+
+	/// <summary>
+	/// The project's layer collision matrix: the helicopter's triggers and its hook meet neither the
+	/// trigger zones (Ignore Raycast: safe zone, waypoints, dogtags), the ground, each other nor the
+	/// rounds.
+	/// </summary>
+	static Prefabs()
+	{
+		Physics.IgnoreLayerCollision(HeliTriggerLayer, ZoneLayer);
+		Physics.IgnoreLayerCollision(HeliTriggerLayer, GroundLayer);
+		Physics.IgnoreLayerCollision(HeliTriggerLayer, HeliTriggerLayer);
+		Physics.IgnoreLayerCollision(HeliTriggerLayer, ProjectileLayer);
+	}
 
 	static Dictionary<string, GameObject> made = new Dictionary<string, GameObject>();
 
@@ -42,14 +59,15 @@ public static class Prefabs
 	}
 
 	/// <summary>
-	/// A sphere trigger with its own kinematic Rigidbody.
+	/// A sphere trigger with its own kinematic Rigidbody, or part of its parent's body.
 	/// </summary>
-	static void Trigger(GameObject go, float radius)
+	static void Trigger(GameObject go, float radius, bool ownBody = true)
 	{
 		SphereCollider c = go.AddComponent<SphereCollider>();
 		c.radius = radius;
 		c.isTrigger = true;
-		go.AddComponent<Rigidbody>().isKinematic = true;
+		if (ownBody)
+			go.AddComponent<Rigidbody>().isKinematic = true;
 	}
 
 	static Renderer Mesh(GameObject parent, string name, float x, float y, float z)
@@ -79,6 +97,7 @@ public static class Prefabs
 		{
 			GameObject round = Child(box, "ammo", 0, 0, 0);
 			round.tag = "Projectile";
+			round.layer = ProjectileLayer;
 			Trigger(round, 0.15f);
 			Ammo a = round.AddComponent<Ammo>();
 			a.type = type;
@@ -146,6 +165,7 @@ public static class Prefabs
 			h.treeHit = Particles(h.playable, "treehit");
 
 			GameObject col = Child(root, "collector", 0, -0.5f, 0);
+			col.layer = HeliTriggerLayer;
 			Trigger(col, 2f);
 			SoldierCollector sc = col.AddComponent<SoldierCollector>();
 			sc.isFriendly = true;
@@ -164,7 +184,8 @@ public static class Prefabs
 	static AwakeTrigger Awake(GameObject root, string name, AwakeTrigger.tType type, float radius)
 	{
 		GameObject go = Child(root, name, 0, 0, 0);
-		Trigger(go, radius);
+		go.layer = HeliTriggerLayer;
+		Trigger(go, radius, false);
 		AwakeTrigger t = go.AddComponent<AwakeTrigger>();
 		t.awakeType = type;
 		return t;
@@ -208,6 +229,7 @@ public static class Prefabs
 	{
 		return Make(type.ToString(), root =>
 		{
+			root.layer = HeliTriggerLayer;
 			Trigger(root, distance);
 			HeliWeapon w = root.AddComponent<HeliWeapon>();
 			w.Type = type;
@@ -269,6 +291,7 @@ public static class Prefabs
 	{
 		return Make("dogtag", root =>
 		{
+			root.layer = ZoneLayer;
 			SphereCollider c = root.AddComponent<SphereCollider>();
 			c.radius = 0.7f;
 			c.isTrigger = true;
@@ -305,6 +328,7 @@ public static class Prefabs
 				ropes[i] = seg.transform;
 			}
 			GameObject hook = ropes[segments - 1].gameObject;
+			hook.layer = HeliTriggerLayer;
 			SphereCollider c = hook.AddComponent<SphereCollider>();
 			c.radius = 0.7f;
 			c.isTrigger = true;

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
 	public struct LayerMask
 	{
-		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "EZGUI", "Ground" };
+		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "EZGUI", "Ground", "HeliTrigger", "Projectile" };
 
 		public int value;
 

@@ -22,6 +22,14 @@ namespace UnityEngine
 		static readonly PairComparer comparer = new PairComparer();
 		/// <summary>Overlapping pairs of the last step; true for trigger pairs.</summary>
 		static Dictionary<(Collider, Collider), bool> pairs = new Dictionary<(Collider, Collider), bool>(comparer);
+		/// <summary>The layer collision matrix: per layer, the mask of layers its colliders never meet.</summary>
+		static readonly int[] ignored = new int[32];
+
+		public static void IgnoreLayerCollision(int layer1, int layer2)
+		{
+			ignored[layer1] |= 1 << layer2;
+			ignored[layer2] |= 1 << layer1;
+		}
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
 			Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
@@ -91,6 +99,7 @@ namespace UnityEngine
 					Rigidbody ra = rbs[i], rb = rbs[j];
 					if (ra == null && rb == null || ReferenceEquals(ra, rb)) continue;
 					Collider a = cols[i], b = cols[j];
+					if ((ignored[a.gameObject.layer] & 1 << b.gameObject.layer) != 0) continue;
 					bool trig = a.isTrigger || b.isTrigger;
 					if (!trig && (!Dynamic(ra) && !Dynamic(rb) || ReferenceEquals(Root(ra), Root(rb)))) continue;
 					Vector3 pen = Vector3.Min(bnd[i].max, bnd[j].max) - Vector3.Max(bnd[i].min, bnd[j].min);
