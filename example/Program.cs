@@ -8,9 +8,11 @@ using UnityEngine;
 /// <summary>
 /// The engine's part: loads build index SCENE on an Android host with the `Keyboard` controller,
 /// plays INPUTFILE at 60 frames a second and prints one status line a second.
-/// Input lines: `SECONDS KEY...` holds the keys for that long, `SECONDS` waits, `joystick NAME`
-/// or `joystick none`, `focus off` or `focus on`, `click` presses the open alert's button;
-/// empty lines and lines starting with # are skipped.
+/// Input lines: `SECONDS KEY... touch@X...` holds the keys and a finger at each screen x for that
+/// long, `SECONDS` waits, `platform NAME`, `joystick NAME` or `joystick none`, `focus off` or
+/// `focus on`, `click` presses the open alert's button, `tap NAME` taps the active button NAME;
+/// lines before the first step that takes time apply before the scene loads; empty lines and lines
+/// starting with # are skipped.
 /// </summary>
 public static class Program
 {
@@ -27,7 +29,7 @@ public static class Program
 		Host.Platform = RuntimePlatform.Android;
 		Host.SetJoystickNames("Keyboard");
 		Scenes.Register();
-		Host.LoadScene(int.Parse(args[0]));
+		bool loaded = false;
 
 		foreach (string raw in File.ReadAllLines(args[1]))
 		{
@@ -37,6 +39,9 @@ public static class Program
 			Console.WriteLine("> " + raw.Trim());
 			switch (w[0])
 			{
+			case "platform":
+				Host.Platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), w[1], true);
+				break;
 			case "joystick":
 				if (w[1] == "none")
 					Host.SetJoystickNames();
@@ -49,11 +54,20 @@ public static class Program
 			case "click":
 				EtceteraAndroid.ClickAlertButton();
 				break;
+			case "tap":
+				UIButton b = UnityEngine.Object.FindObjectsOfType<UIButton>().First(x => x.name == w[1]);
+				b.OnInput(new POINTER_INFO { targetObj = b, evt = POINTER_INFO.INPUT_EVENT.TAP });
+				break;
 			default:
-				KeyCode[] keys = w.Skip(1).Select(k => (KeyCode)Enum.Parse(typeof(KeyCode), k, true)).ToArray();
-				Host.SetKeys(keys);
+				if (!loaded)
+					Host.LoadScene(int.Parse(args[0]));
+				loaded = true;
+				string[] touches = w.Skip(1).Where(k => k.StartsWith("touch@")).ToArray();
+				Host.SetKeys(w.Skip(1).Except(touches).Select(k => (KeyCode)Enum.Parse(typeof(KeyCode), k, true)).ToArray());
+				Host.SetTouches(touches.Select(k => new Touch { position = new Vector2(float.Parse(k.Substring(6), CultureInfo.InvariantCulture), 0) }).ToArray());
 				Play(float.Parse(w[0], CultureInfo.InvariantCulture));
 				Host.SetKeys();
+				Host.SetTouches();
 				break;
 			}
 		}
