@@ -91,14 +91,20 @@ public class JobTests
 	}
 
 	/// <summary>
-	/// A mission from the start screen: progress set as given, the mission loaded, Start tapped.
+	/// A mission from the start screen: progress set as given, the mission loaded (on the platform
+	/// given with no controller, if one is given), Start tapped.
 	/// </summary>
-	static void Play(int scene, int actLevel = 1, WeaponInfo.eType weapon = WeaponInfo.eType.None)
+	static void Play(int scene, int actLevel = 1, WeaponInfo.eType weapon = WeaponInfo.eType.None, RuntimePlatform? noController = null)
 	{
 		TestHost.Start(1);
 		User.ActLevel = actLevel;
 		User.ActWeaponType = weapon;
 		User.Save();
+		if (noController != null)
+		{
+			Host.Platform = noController.Value;
+			Host.SetJoystickNames();
+		}
 		Host.LoadScene(scene);
 		Host.Frame();
 		Tap(Find<StartGameGUI>().btn_start);
@@ -187,6 +193,30 @@ public class JobTests
 		Until(() => false, 2.5f, R);
 		float tilt = Util.AngleDiffFromZero(GM.helicopter.transform.eulerAngles.z);
 		Assert.True(tilt < -10f, "tilt " + tilt);
+		Assert.True(Pos.x > x + 2f, "drifted from " + x + " to " + Pos.x);
+	}
+
+	[Fact]
+	public void Fly_PhoneByTouch_DesktopByControlKeys_BothClimb_OneTiltsTowardItsSide()
+	{
+		Touch left = new Touch { position = new Vector2(Screen.width / 4f, 0) };
+		Touch right = new Touch { position = new Vector2(Screen.width * 3 / 4f, 0) };
+		Play(3, noController: RuntimePlatform.IPhonePlayer);
+		Host.SetTouches(left, right);
+		Host.Run(2);
+		Assert.True(Pos.y > 8f, "climbed to " + Pos.y);
+		float x = Pos.x;
+		Host.SetTouches(left);
+		Host.Run(2.5f);
+		Assert.True(Util.AngleDiffFromZero(GM.helicopter.transform.eulerAngles.z) > 10f);
+		Assert.True(Pos.x < x - 2f, "drifted from " + x + " to " + Pos.x);
+
+		Play(3, noController: RuntimePlatform.WindowsPlayer);
+		Until(() => false, 2, KeyCode.LeftControl, KeyCode.RightControl);
+		Assert.True(Pos.y > 8f, "climbed to " + Pos.y);
+		x = Pos.x;
+		Until(() => false, 2.5f, KeyCode.RightControl);
+		Assert.True(Util.AngleDiffFromZero(GM.helicopter.transform.eulerAngles.z) < -10f);
 		Assert.True(Pos.x > x + 2f, "drifted from " + x + " to " + Pos.x);
 	}
 
