@@ -78,15 +78,69 @@ public static class Scenes
 		game.GamepadCanvas = hint.GetComponent<GamepadHint>();
 	}
 
+	/// <summary>
+	/// The menu's helicopter and weapon display, one blank model each, and the FPS counter.
+	/// </summary>
 	static void Menu()
 	{
 		Common();
+		HeliStartup display = Obj("HeliStartup", 0, 0, 0, null).AddComponent<HeliStartup>();
+		display.heliModels = new GameObject[4];
+		display.weaponModels = new GameObject[4];
+		for (int i = 0; i < 4; i++)
+		{
+			display.heliModels[i] = Obj("heli" + i, 0, 0, 0, display.transform);
+			display.heliModels[i].AddComponent<MeshRenderer>();
+			display.weaponModels[i] = Obj("weapon" + i, 0, -1, 0, display.transform);
+			display.weaponModels[i].AddComponent<MeshRenderer>();
+		}
+		Obj("FPSCounter", 0, 0, 0, null).AddComponent<FPSCounter>();
+	}
+
+	/// <summary>
+	/// A zone the helicopter's body (layer Default) sets off, from the ground up.
+	/// </summary>
+	static GameObject Zone(string name, float x, float width, Transform map)
+	{
+		GameObject go = Obj(name, x, 0, 0, map);
+		go.layer = ZoneLayer;
+		Prefabs.Box(go, new Vector3(width, 40, 20), new Vector3(0, 20, 0), true);
+		return go;
+	}
+
+	/// <summary>
+	/// On the way right from the start: a cave (x 3..5), a flames zone (x 8..10) and, over the
+	/// soldiers' clearing, a colour volume that also switches the ambient colour.
+	/// </summary>
+	static void Zones(Transform map)
+	{
+		foreach (bool cave in new[] { true, false })
+		{
+			RenderFade fade = Zone(cave ? "cave" : "flames", cave ? 4 : 9, 2, map).AddComponent<RenderFade>();
+			fade.IsCave = cave;
+			fade.time = 0.5f;
+			fade.triggerLayer = 1 << 0;
+			fade.end = new RenderFade.RenderAttribs();
+			fade.end.fogColor = cave ? Color.black : new Color(0.6f, 0.2f, 0f);
+			fade.end.fogStart = 2f;
+			fade.end.fogEnd = 30f;
+			fade.end.ambient = cave ? new Color(0.1f, 0.1f, 0.1f) : new Color(0.8f, 0.4f, 0.2f);
+			fade.end.mountainColor = new Color(0.2f, 0.2f, 0.2f);
+			fade.sky = Prefabs.Mat("sky");
+			fade.clouds = Prefabs.Mat("clouds");
+			fade.mountains = Prefabs.Mat("mountains");
+		}
+		GameObject clearing = Zone("clearing", 16, 8, map);
+		ColorModVolume colour = clearing.AddComponent<ColorModVolume>();
+		colour.RGBModifier = new Vector3(0.05f, 0.1f, 0f);
+		colour.BSCModifier = new Vector3(1f, 1.2f, 1f);
+		clearing.AddComponent<AmbientColorSwitch>().color = new Color(0.6f, 0.7f, 0.5f);
 	}
 
 	/// <summary>
 	/// The tutorial and the missions: the helicopter starts at (0, 1, 0) over the safe zone; the
-	/// mode's soldiers, cargo or convoy lie to the right (the tutorial's soldiers to the left), the
-	/// enemies to the left.
+	/// mode's soldiers, cargo or convoy lie to the right (the tutorial's soldiers to the left), past
+	/// the zones; the enemies and a running Vietcong to the left.
 	/// </summary>
 	static void Level(int appLevel)
 	{
@@ -129,6 +183,10 @@ public static class Scenes
 		zone.AddComponent<SafeZone>();
 		Obj("exit", 0, 0, 6, zone.transform);
 
+		// Jungle detail kept on fast devices only, a plain stand-in for it on slow ones.
+		Obj("jungle_detail", 0, 0, 10, map).AddComponent<DestroyOnSlowDevice>();
+		Obj("jungle_low", 0, 0, 10, map).AddComponent<DestroyOnSlowDevice>().isRewerse = true;
+
 		if (tutorial)
 		{
 			for (int i = 0; i < 4; i++)
@@ -145,6 +203,7 @@ public static class Scenes
 			{
 				Put(Prefabs.Soldier(), 20 + 2 * i, 0, 0, entities);
 			}
+			Put(Prefabs.Flare(), 25, 0, 1, entities);
 			// From mission 4 on, when a gun is to be had: two more in a cage near the jeep.
 			if (mission.Level >= 4)
 			{
@@ -169,6 +228,8 @@ public static class Scenes
 			gm.dogtagPlaces.Add(Obj("dogtag" + i / 2, places[i], places[i + 1], 0, map).transform);
 		}
 
+		Zones(map);
+		Put(Prefabs.Vietcong(), -20, 0, 4, entities);
 		Put(Prefabs.Jeep(), -40, 0, 2, entities);
 		Put(Prefabs.Tank(), -60, 0, 3, entities);
 	}

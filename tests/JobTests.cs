@@ -255,6 +255,22 @@ public class JobTests
 	}
 
 	[Fact]
+	public void Zones_CaveSetsTheRotorReverb_FlamesSetTheAmbientsFlames()
+	{
+		Play(3);
+		FMOD.Studio.ParameterInstance reverb = FMOD_StudioSystem.instance.live.First(e => e.path.Contains("Chopper")).parameters["Reverb"];
+		FMOD.Studio.ParameterInstance flames = FMOD_StudioSystem.instance.live.First(e => e.path.Contains("AMB_Jungle_Day")).parameters["Flames"];
+		Until(() => Pos.y > 8f, 4, L, R);
+		Until(() => Pos.x > 4f, 6, R);
+		Assert.Equal(1f, reverb.value);
+		Until(() => Pos.x > 9f, 6, R);
+		Assert.Equal(0f, reverb.value);
+		Assert.Equal(1f, flames.value);
+		Until(() => Pos.x > 12f, 6, R);
+		Assert.Equal(0f, flames.value);
+	}
+
+	[Fact]
 	public void Cargo_HookTakesCrate_SafeZoneTakesItIn()
 	{
 		Play(5, 3);

@@ -80,7 +80,7 @@ public static class Prefabs
 		return Child(parent, name, 0, 0, 0).AddComponent<ParticleSystem>();
 	}
 
-	static Material Mat(string name)
+	public static Material Mat(string name)
 	{
 		Material m = new Material(Shader.Find("Diffuse"));
 		m.name = name;
@@ -480,9 +480,46 @@ public static class Prefabs
 		});
 	}
 
+	/// <summary>
+	/// A running enemy soldier (a scene object): its kinematic body carries it over the ground.
+	/// </summary>
+	public static GameObject Vietcong()
+	{
+		return Make("vietcong", root =>
+		{
+			root.AddComponent<Rigidbody>().isKinematic = true;
+			CapsuleCollider c = root.AddComponent<CapsuleCollider>();
+			c.radius = 0.3f;
+			c.height = 1.8f;
+			c.center = new Vector3(0, 0.9f, 0);
+			Animation anim = root.AddComponent<Animation>();
+			Vietcong v = root.AddComponent<Vietcong>();
+			v.animRun = new AnimationClip[] { Clip(anim, "run"), Clip(anim, "run2") };
+			v.torso = Mesh(root, "torso", 0, 1.2f, 0);
+		});
+	}
+
 	#endregion
 
 	#region Others
+
+	/// <summary>
+	/// A flare burning beside the soldiers (a scene object); the helicopter's soldiers trigger shoots it.
+	/// </summary>
+	public static GameObject Flare()
+	{
+		return Make("flare", root =>
+		{
+			root.tag = "Flare";
+			SphereCollider c = root.AddComponent<SphereCollider>();
+			c.radius = 0.5f;
+			c.isTrigger = true;
+			SoldierFlare f = root.AddComponent<SoldierFlare>();
+			f.mainP = Particles(root, "flame");
+			f.mainP.Play();
+			f.whooshP = Particles(root, "whoosh");
+		});
+	}
 
 	public static GameObject ControllerArrow()
 	{
