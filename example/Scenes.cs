@@ -98,7 +98,8 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// A zone the helicopter's body (layer Default) sets off, from the ground up.
+	/// A trigger zone from the ground up, on the zone layer: the helicopter's body (layer Default)
+	/// sets it off, its own triggers pass it by.
 	/// </summary>
 	static GameObject Zone(string name, float x, float width, Transform map)
 	{
@@ -119,6 +120,7 @@ public static class Scenes
 			RenderFade fade = Zone(cave ? "cave" : "flames", cave ? 4 : 9, 2, map).AddComponent<RenderFade>();
 			fade.IsCave = cave;
 			fade.time = 0.5f;
+			// Default: the helicopter's body.
 			fade.triggerLayer = 1 << 0;
 			fade.end = new RenderFade.RenderAttribs();
 			fade.end.fogColor = cave ? Color.black : new Color(0.6f, 0.2f, 0f);
