@@ -59,7 +59,8 @@ public static class Prefabs
 	}
 
 	/// <summary>
-	/// A sphere trigger with its own kinematic Rigidbody, or part of its parent's body.
+	/// A sphere trigger with its own kinematic Rigidbody, or without one (part of its parent's body,
+	/// or static).
 	/// </summary>
 	static void Trigger(GameObject go, float radius, bool ownBody = true)
 	{
@@ -292,9 +293,7 @@ public static class Prefabs
 		return Make("dogtag", root =>
 		{
 			root.layer = ZoneLayer;
-			SphereCollider c = root.AddComponent<SphereCollider>();
-			c.radius = 0.7f;
-			c.isTrigger = true;
+			Trigger(root, 0.7f, false);
 			root.AddComponent<Dogtag>();
 			Mesh(root, "tag", 0, 0, 0);
 		}).GetComponent<Dogtag>();
@@ -329,9 +328,7 @@ public static class Prefabs
 			}
 			GameObject hook = ropes[segments - 1].gameObject;
 			hook.layer = HeliTriggerLayer;
-			SphereCollider c = hook.AddComponent<SphereCollider>();
-			c.radius = 0.7f;
-			c.isTrigger = true;
+			Trigger(hook, 0.7f, false);
 			hook.AddComponent<LineRenderer>();
 			CargoCollector cc = hook.AddComponent<CargoCollector>();
 			cc.ropes = ropes;
@@ -511,9 +508,7 @@ public static class Prefabs
 		return Make("flare", root =>
 		{
 			root.tag = "Flare";
-			SphereCollider c = root.AddComponent<SphereCollider>();
-			c.radius = 0.5f;
-			c.isTrigger = true;
+			Trigger(root, 0.5f, false);
 			SoldierFlare f = root.AddComponent<SoldierFlare>();
 			f.mainP = Particles(root, "flame");
 			f.mainP.Play();
