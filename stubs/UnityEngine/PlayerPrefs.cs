@@ -19,8 +19,9 @@ namespace UnityEngine
 		{
 			path = Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS");
 			if (string.IsNullOrEmpty(path)) path = Path.Combine(Path.GetTempPath(), "unity_playerprefs.json");
-			values = File.Exists(path)
-				? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(path))
+			string text = File.Exists(path) ? File.ReadAllText(path) : "";
+			values = text.Trim().Length > 0
+				? JsonSerializer.Deserialize<Dictionary<string, string>>(text)
 				: new Dictionary<string, string>();
 		}
 
