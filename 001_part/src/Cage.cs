@@ -40,8 +40,9 @@ public class Cage : MonoBehaviour
         if (!isKilled) {
 
 
-            // The coroutine starts before this object is deactivated below.
-            StartCoroutine(collector.EmptySlots(tr));
+            // The release runs on the game manager, so deactivating this object below does not
+            // stop it.
+            CGame.gameManager.StartCoroutine(collector.EmptySlots(tr));
             collector.gameObject.SetActive(false);
             alive.SetActive(false);
             // Unparenting keeps the destroyed model visible after this object is disabled.
