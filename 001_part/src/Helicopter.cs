@@ -392,7 +392,7 @@ public class Helicopter : MonoBehaviour
 		// Tracks roll through quadrants, Scout only. A turn counts when the roll passes back to 0
 		// from either 90 or 270, so a full barrel roll in either direction increments the counter.
 		justTurned = false;
-		if (CGame.gameManager.State == GameManager.eState.inprogress && Info.Type == HelicopterInfo.eType.Scout)
+		if (CGame.gameManager.State == GameManager.eState.inprogress && Type == HelicopterInfo.eType.Scout)
 		{
 			actualEulerAngle = tr.eulerAngles;
 			switch (actualRotation) {
