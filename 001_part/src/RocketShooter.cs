@@ -78,7 +78,7 @@ public class RocketShooter : MonoBehaviour {
 		}
 
         // Hides the warning line when the helicopter dies mid-aim.
-        if(!CGame.gameManager.isHeliAlive && rHLine.enabled)
+        if(CGame.gameManager != null && !CGame.gameManager.isHeliAlive && rHLine.enabled)
                 rHLine.enabled = false;
 
         //audio update
