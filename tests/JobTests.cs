@@ -359,6 +359,9 @@ public class JobTests
 		Tutorial tutorial = Find<Tutorial>();
 		Assert.True(CGame.popupLayer.IsTutorialOpen());
 
+		// Both sides close the prompt; time comes back to normal speed over the fade, not at once.
+		Assert.True(Until(() => !CGame.popupLayer.IsTutorialOpen(), 1, L, R));
+		Assert.InRange(Time.timeScale, 0.01f, 0.99f);
 		Assert.True(Until(() => tutorial.currentState == Tutorial.eTutorialState.Land1, 20, L, R));
 		Assert.True(Until(() => tutorial.currentState == Tutorial.eTutorialState.Land2, 20));
 		// Both sides once to bring time back, then down.

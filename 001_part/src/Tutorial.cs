@@ -196,7 +196,7 @@ public class Tutorial : MonoBehaviour
             // Time scale is eased from its value at the start toward the target, and clamped so it
             // never drops below the target on the way down.
             Time.timeScale = Mathf.Lerp(from, to, t / duration);
-            if (Time.timeScale <= to)
+            if (from > to && Time.timeScale <= to)
                 Time.timeScale = to;
 
             // Physics steps are scaled with time scale so slowed motion stays smooth. At a time
