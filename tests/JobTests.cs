@@ -314,12 +314,22 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Combat_WeaponDestroysTheJeep()
+	public void Combat_WeaponDestroysTheJeep_AnIdleStandingJeepStillTurnsToTheHelicopter()
 	{
 		Play(6, 4, WeaponInfo.eType.M60);
 		GameObject jeep = Find<JeepController>().gameObject;
 		Chase(jeep.transform, 6f, 30f, () => !jeep.activeSelf);
 		Assert.False(jeep.activeSelf);
+
+		// A jeep left standing turns to the helicopter once it is in reach, however long it idled.
+		Play(6, 4);
+		Transform standing = Find<JeepController>().transform;
+		standing.GetComponent<JeepController>().stationary = true;
+		standing.rotation = Quaternion.LookRotation(-Vector3.right);
+		Host.Run(3);
+		Func<bool> faces = () => Vector3.Dot(standing.forward, Vector3.Normalize(new Vector3(Pos.x, 0, Pos.z) - new Vector3(standing.position.x, 0, standing.position.z))) > 0.9f;
+		Chase(standing, 6f, 15f, faces);
+		Assert.True(faces());
 	}
 
 	[Fact]

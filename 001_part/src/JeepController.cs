@@ -63,11 +63,11 @@ public class JeepController : MonoBehaviour {
 					nR, 
 					Time.deltaTime * speed
 				);
-				// Speed doubles as turn rate and grows while chasing; it decays twice as fast once
-				// the chase stops.
+				// Speed doubles as turn rate and grows while chasing; it decays twice as fast, down to
+				// zero, once the chase stops.
 				speed += Time.deltaTime;
 			} else {
-				speed -= Time.deltaTime * 2f;
+				speed = Mathf.Max(speed - Time.deltaTime * 2f, 0f);
 			}
 
 
@@ -119,7 +119,7 @@ public class JeepController : MonoBehaviour {
     	
 	/// <summary>
 	/// Coroutine: starting sets go immediately, while stopping silences the gun at once but keeps
-	/// the jeep chasing for 5 more seconds.
+	/// the jeep chasing for 5 more seconds, or on if a new attack starts meanwhile.
 	/// </summary>
 	public IEnumerator AttackHeli (bool i) {
 		if (i) {
@@ -133,7 +133,8 @@ public class JeepController : MonoBehaviour {
 			attackStarted = false;
 			enemyMG.Activate(false);
 			yield return new WaitForSeconds(5f);
-			go = false;
+			if (!attackStarted)
+				go = false;
 		}
 	}
 
@@ -206,6 +207,7 @@ public class JeepController : MonoBehaviour {
             audio_movement.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
             audio_movement.release();
             audio_movement = null;
+            audio_movement_distance = null;
         }
     }
 }

@@ -141,7 +141,7 @@ public class TankController : MonoBehaviour {
 
 	/// <summary>
 	/// Starting sets go immediately; stopping disables the launcher at once but keeps the chase for
-	/// 5 more seconds.
+	/// 5 more seconds, or on if a new attack starts meanwhile.
 	/// </summary>
 	public IEnumerator AttackHeli (bool i) {
 		if (i) {
@@ -155,7 +155,8 @@ public class TankController : MonoBehaviour {
 			attackStarted = false;
 			rocketShooter.Activate(false);
 			yield return new WaitForSeconds(5f);
-			go = false;
+			if (!attackStarted)
+				go = false;
 		}
 	}
 
@@ -213,6 +214,7 @@ public class TankController : MonoBehaviour {
             audio_movement.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
             audio_movement.release();
             audio_movement = null;
+            audio_movement_distance = null;
         }
     }
 
