@@ -360,6 +360,8 @@ public class HeliWeapon : MonoBehaviour
             StopAudioShoot();
             audio_shoot.release();
             audio_shoot = null;
+            audio_shoot_distance = null;
+            audio_shoot_reverb = null;
         }
     }
 }

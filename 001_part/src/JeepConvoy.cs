@@ -222,6 +222,7 @@ public class JeepConvoy : MonoBehaviour {
             audio_movement.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
             audio_movement.release();
             audio_movement = null;
+            audio_movement_distance = null;
         }
     }
 }
