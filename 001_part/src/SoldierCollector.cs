@@ -79,9 +79,9 @@ public class SoldierCollector : MonoBehaviour
 					{
 						soldier.GoToHeli(false);
 					}
-					// The helicopter is full only after the last slot is taken, since slots fill
-					// in order.
-					if (i == slots.Length-1)
+					// Full once every slot is taken; a cancelled unloading can leave later slots
+					// taken, so the slot filled last need not be the last one.
+					if (System.Array.TrueForAll(slots, s => s.isTaken))
 					{
 						isFull = true;
 					}
