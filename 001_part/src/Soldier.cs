@@ -79,10 +79,9 @@ public class Soldier : MonoBehaviour
 		if (useFastPhys && !takePlace)
 		{
 			RaycastHit rhit;
-			// Layer mask 512 is layer 9. If the ray misses, rhit.point is zero, so the soldier is
-			// moved to the origin.
-			Physics.Raycast(new Ray(transform.position + Vector3.up, Vector3.down), out rhit, 10, 512);
-			transform.position = rhit.point;
+			// Layer mask 512 is layer 9. If the ray misses, the soldier stays where it is.
+			if (Physics.Raycast(new Ray(transform.position + Vector3.up, Vector3.down), out rhit, 10, 512))
+				transform.position = rhit.point;
 		}
 		if (goToHeli)
 		{
