@@ -107,8 +107,7 @@ public class RenderFade : MonoBehaviour
         
         if (dir > 0)
         {
-            // t can overshoot past 1 by one frame's step, and the last frame applied was the blend
-            // before it.
+            // t can overshoot past 1 by one frame's step; the end is applied after the loop.
             while (t < 1.0f)
             {
                 newAttribs = Blend(start, end, t);
@@ -128,8 +127,8 @@ public class RenderFade : MonoBehaviour
             }
         }
         
-        // Both loops test t before blending, so the final settings are one step short of exactly
-        // start or end.
+        // Both loops test t before blending, so the exact start or end is applied once they finish.
+        SetRenderSettings(Blend(start, end, dir > 0 ? 1f : 0f));
         yield return 0;
     }
 
