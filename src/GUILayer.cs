@@ -44,9 +44,9 @@ public class GUILayer : MonoBehaviour
 	{
 		if (blackBGPrefab != null)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(blackBGPrefab) as GameObject;
-			gameObject.transform.parent = base.transform;
-			gameObject.transform.localPosition = new Vector3(0f, 0f, 1f);
+			GameObject background = UnityEngine.Object.Instantiate(blackBGPrefab) as GameObject;
+			background.transform.parent = transform;
+			background.transform.localPosition = new Vector3(0f, 0f, 1f);
 		}
 	}
 
@@ -54,9 +54,9 @@ public class GUILayer : MonoBehaviour
 	{
 		if (blockBGPrefab != null)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(blockBGPrefab) as GameObject;
-			gameObject.transform.parent = base.transform;
-			gameObject.transform.localPosition = new Vector3(0f, 0f, 1f);
+			GameObject background = UnityEngine.Object.Instantiate(blockBGPrefab) as GameObject;
+			background.transform.parent = transform;
+			background.transform.localPosition = new Vector3(0f, 0f, 1f);
 		}
 	}
 
@@ -193,7 +193,7 @@ public class GUILayer : MonoBehaviour
 		UIButton result = null;
 		if (okbuttons != null)
 		{
-			float num = float.MaxValue;
+			float nearest = float.MaxValue;
 			foreach (UIButton okbutton in okbuttons)
 			{
 				// First pass looks for buttons above the cursor whose centre lies inside the
@@ -204,27 +204,27 @@ public class GUILayer : MonoBehaviour
 				{
 					continue;
 				}
-				float num2 = Vector3.Distance(okbutton.transform.position, actualCursorPosition);
-				if (num2 < num)
+				float distance = Vector3.Distance(okbutton.transform.position, actualCursorPosition);
+				if (distance < nearest)
 				{
 					result = okbutton;
-					num = num2;
+					nearest = distance;
 				}
 			}
 			// If nothing lies in that band, the second pass takes the nearest button more than 10
 			// units above. The margin keeps buttons in the same row from counting as above.
 			if (result == null)
 			{
-				num = float.MaxValue;
-				foreach (UIButton okbutton2 in okbuttons)
+				nearest = float.MaxValue;
+				foreach (UIButton okbutton in okbuttons)
 				{
-					if (actualOkButton != okbutton2 && okbutton2.gameObject.activeInHierarchy && okbutton2.transform.position.y - 10f > actualCursorPosition.y)
+					if (actualOkButton != okbutton && okbutton.gameObject.activeInHierarchy && okbutton.transform.position.y - 10f > actualCursorPosition.y)
 					{
-						float num2 = Vector3.Distance(okbutton2.transform.position, actualCursorPosition);
-						if (num2 < num)
+						float distance = Vector3.Distance(okbutton.transform.position, actualCursorPosition);
+						if (distance < nearest)
 						{
-							result = okbutton2;
-							num = num2;
+							result = okbutton;
+							nearest = distance;
 						}
 					}
 				}
@@ -238,7 +238,7 @@ public class GUILayer : MonoBehaviour
 		UIButton result = null;
 		if (okbuttons != null)
 		{
-			float num = float.MaxValue;
+			float nearest = float.MaxValue;
 			foreach (UIButton okbutton in okbuttons)
 			{
 				// Mirrors GetNextUpButton, looking below the cursor.
@@ -246,25 +246,25 @@ public class GUILayer : MonoBehaviour
 				{
 					continue;
 				}
-				float num2 = Vector3.Distance(actualCursorPosition, okbutton.transform.position);
-				if (num2 < num)
+				float distance = Vector3.Distance(actualCursorPosition, okbutton.transform.position);
+				if (distance < nearest)
 				{
 					result = okbutton;
-					num = num2;
+					nearest = distance;
 				}
 			}
 			if (result == null)
 			{
-				num = float.MaxValue;
-				foreach (UIButton okbutton2 in okbuttons)
+				nearest = float.MaxValue;
+				foreach (UIButton okbutton in okbuttons)
 				{
-					if (actualOkButton != okbutton2 && okbutton2.gameObject.activeInHierarchy && okbutton2.transform.position.y + 10f < actualCursorPosition.y)
+					if (actualOkButton != okbutton && okbutton.gameObject.activeInHierarchy && okbutton.transform.position.y + 10f < actualCursorPosition.y)
 					{
-						float num2 = Vector3.Distance(actualCursorPosition, okbutton2.transform.position);
-						if (num2 < num)
+						float distance = Vector3.Distance(actualCursorPosition, okbutton.transform.position);
+						if (distance < nearest)
 						{
-							result = okbutton2;
-							num = num2;
+							result = okbutton;
+							nearest = distance;
 						}
 					}
 				}
@@ -278,7 +278,7 @@ public class GUILayer : MonoBehaviour
 		UIButton result = null;
 		if (okbuttons != null)
 		{
-			float num = float.MaxValue;
+			float nearest = float.MaxValue;
 			foreach (UIButton okbutton in okbuttons)
 			{
 				// Same search sideways, using the current button's height band for the first pass.
@@ -286,25 +286,25 @@ public class GUILayer : MonoBehaviour
 				{
 					continue;
 				}
-				float num2 = Vector3.Distance(actualCursorPosition, okbutton.transform.position);
-				if (num2 < num)
+				float distance = Vector3.Distance(actualCursorPosition, okbutton.transform.position);
+				if (distance < nearest)
 				{
 					result = okbutton;
-					num = num2;
+					nearest = distance;
 				}
 			}
 			if (result == null)
 			{
-				num = float.MaxValue;
-				foreach (UIButton okbutton2 in okbuttons)
+				nearest = float.MaxValue;
+				foreach (UIButton okbutton in okbuttons)
 				{
-					if (actualOkButton != okbutton2 && okbutton2.gameObject.activeInHierarchy && okbutton2.transform.position.x + 10f < actualCursorPosition.x)
+					if (actualOkButton != okbutton && okbutton.gameObject.activeInHierarchy && okbutton.transform.position.x + 10f < actualCursorPosition.x)
 					{
-						float num2 = Vector3.Distance(actualCursorPosition, okbutton2.transform.position);
-						if (num2 < num)
+						float distance = Vector3.Distance(actualCursorPosition, okbutton.transform.position);
+						if (distance < nearest)
 						{
-							result = okbutton2;
-							num = num2;
+							result = okbutton;
+							nearest = distance;
 						}
 					}
 				}
@@ -318,7 +318,7 @@ public class GUILayer : MonoBehaviour
 		UIButton result = null;
 		if (okbuttons != null)
 		{
-			float num = float.MaxValue;
+			float nearest = float.MaxValue;
 			foreach (UIButton okbutton in okbuttons)
 			{
 				// Mirrors GetNextLeftButton, looking to the right.
@@ -326,25 +326,25 @@ public class GUILayer : MonoBehaviour
 				{
 					continue;
 				}
-				float num2 = Vector3.Distance(okbutton.transform.position, actualCursorPosition);
-				if (num2 < num)
+				float distance = Vector3.Distance(okbutton.transform.position, actualCursorPosition);
+				if (distance < nearest)
 				{
 					result = okbutton;
-					num = num2;
+					nearest = distance;
 				}
 			}
 			if (result == null)
 			{
-				num = float.MaxValue;
-				foreach (UIButton okbutton2 in okbuttons)
+				nearest = float.MaxValue;
+				foreach (UIButton okbutton in okbuttons)
 				{
-					if (actualOkButton != okbutton2 && okbutton2.gameObject.activeInHierarchy && okbutton2.transform.position.x - 10f > actualCursorPosition.x)
+					if (actualOkButton != okbutton && okbutton.gameObject.activeInHierarchy && okbutton.transform.position.x - 10f > actualCursorPosition.x)
 					{
-						float num2 = Vector3.Distance(okbutton2.transform.position, actualCursorPosition);
-						if (num2 < num)
+						float distance = Vector3.Distance(okbutton.transform.position, actualCursorPosition);
+						if (distance < nearest)
 						{
-							result = okbutton2;
-							num = num2;
+							result = okbutton;
+							nearest = distance;
 						}
 					}
 				}
@@ -360,13 +360,12 @@ public class GUILayer : MonoBehaviour
 	private List<GameObject> FindObjectsWithName(string name)
 	{
 		result.Clear();
-		GameObject[] array = (GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject));
-		GameObject[] array2 = array;
-		foreach (GameObject gameObject in array2)
+		GameObject[] objects = (GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject));
+		foreach (GameObject obj in objects)
 		{
-			if (gameObject.name == name)
+			if (obj.name == name)
 			{
-				result.Add(gameObject);
+				result.Add(obj);
 			}
 		}
 		return result;
@@ -425,7 +424,7 @@ public class GUILayer : MonoBehaviour
 	{
 		// Only an active top layer reacts, and only while the shared input flag is still set for
 		// this press.
-		if (!base.gameObject.activeInHierarchy || !IsTopLayer() || !ControlManager.ControlManagerUpdateInput)
+		if (!gameObject.activeInHierarchy || !IsTopLayer() || !ControlManager.ControlManagerUpdateInput)
 		{
 			return;
 		}
