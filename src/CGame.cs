@@ -177,14 +177,14 @@ public class CGame : MonoBehaviour {
 	/// <summary>
 	/// Static so the resolution is reduced only once per process, not again on each scene load.
 	/// </summary>
-	static bool cock = false;
+	static bool isResolutionSet = false;
 	static bool debug_isMainMenuEnabled = true;
 	void ScreenSetter ()
 	{
-		if (cock) {
+		if (isResolutionSet) {
 			return;
 		}
-		cock = true;
+		isResolutionSet = true;
 		// A 2560x1440 screen becomes 1920x1080.
 		if (Screen.width > 1920) {
 			Screen.SetResolution ((int)(Screen.width * 0.75f), (int)(Screen.height * 0.75f), true);

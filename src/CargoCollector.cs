@@ -28,7 +28,7 @@ public class CargoCollector : MonoBehaviour
 
     FixedJoint c;
 
-    Vector3 kicsithatrebb = new Vector3(0, 0, 0.2f);
+    Vector3 cargoJeepOffset = new Vector3(0, 0, 0.2f);
 
     void Start ()
     {
@@ -127,7 +127,7 @@ public class CargoCollector : MonoBehaviour
                 other.transform.parent = CGame.gameManager.helicopter.transform;
                 // A crate named cargo_jeep sits 0.2 forward. Every other crate sits at the
                 // helicopter origin.
-                other.transform.localPosition = other.name.Equals("cargo_jeep") ? kicsithatrebb : Vector3.zero;
+                other.transform.localPosition = other.name.Equals("cargo_jeep") ? cargoJeepOffset : Vector3.zero;
                 other.transform.localRotation = Quaternion.identity;
 
                 oTr = other.transform;

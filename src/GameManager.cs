@@ -1296,7 +1296,7 @@ public class GameManager : MonoBehaviour {
         onHeli = 0;
     }
 
-    void dp() {
+    void StartMilitaryRadioBG() {
 
         if (CGame.gameManager != null && User.IsVoiceEnabled
            && audio_military_radio_bg == null) {

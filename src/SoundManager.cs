@@ -276,9 +276,9 @@ public class SoundManager : MonoBehaviour
 
         if (instance != null)
         {
-            FMOD.Studio.ParameterInstance radioEvent = null;
-            instance.getParameter("GUI_Event", out radioEvent);
-            radioEvent.setValue(pParam);
+            FMOD.Studio.ParameterInstance guiEvent = null;
+            instance.getParameter("GUI_Event", out guiEvent);
+            guiEvent.setValue(pParam);
 
             instance.start();
             instance.release();
