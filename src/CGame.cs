@@ -377,8 +377,8 @@ public class CGame : MonoBehaviour {
 				medalCount = medalCount + 1;
 			}
 		}
-		PluginManager.social.ReportAchievement (eAchievement.dustoff_legend, Mathf.Min (goldMedalCount / (float)LEVELCOUNT * 100.0f, 100f));
-		PluginManager.social.ReportAchievement (eAchievement.dustoff_hero, Mathf.Min (medalCount / (float)LEVELCOUNT * 100.0f, 100f));
+		PluginManager.social.ReportAchievement (eAchievement.dustoff_legend, Mathf.Min (goldMedalCount / LEVELCOUNT * 100.0f, 100f));
+		PluginManager.social.ReportAchievement (eAchievement.dustoff_hero, Mathf.Min (medalCount / LEVELCOUNT * 100.0f, 100f));
 	}
 
 	IEnumerator DelayMapLoad (eApplicationLevel level)

@@ -33,7 +33,7 @@ public class ConvoyManager : MonoBehaviour {
     public void SpawnNewConvoy() 
     {
         // index must be within convoyPrefabs.
-        Object convoy = GameObject.Instantiate
+        GameObject.Instantiate
             (
                 convoyPrefabs[index], 
                 convoySpawnPoint.position, 

@@ -154,8 +154,7 @@ public class EnemyMG : MonoBehaviour {
 		} else {
 			// Rounds are pooled as children of ammoBox; child 0 is reused, so with no children
 			// left the gun stays silent and the timer is not reset, and it retries every frame.
-			int i = ammoBox.childCount;
-			if (i > 0) {
+			if (ammoBox.childCount > 0) {
 				ammo = ammoBox.GetChild(0).gameObject;
 				ammo.transform.localEulerAngles = new Vector3(
 					Random.Range(-fireCone, fireCone), 

@@ -196,11 +196,6 @@ public class GameManager : MonoBehaviour {
 			deviceID = 1;
 		}
 		
-		float s_w = Screen.width;
-		float s_h = Screen.height;
-		
-		float state = s_w/s_h;
-		
 		Input.multiTouchEnabled = true;
 		
 		// Must run after mission is set: ChangeHelicopter reads mission.Mode to pick the cargo
@@ -829,7 +824,7 @@ public class GameManager : MonoBehaviour {
 		}
 		
 		// Progress toward a 20-pickup goal, capped at 100 percent; 5 pickups in the air report 25.
-		PluginManager.social.ReportAchievement(eAchievement.hurry_guys, Mathf.Min(((float)User.PickedUpSoldiersWithoutLanding) / 20.0f * 100.0f, 100.0f));
+		PluginManager.social.ReportAchievement(eAchievement.hurry_guys, Mathf.Min(User.PickedUpSoldiersWithoutLanding / 20.0f * 100.0f, 100.0f));
 	}
 	
 	public void CargoOnHeli()
@@ -851,9 +846,9 @@ public class GameManager : MonoBehaviour {
 		
 		// Saved soldier totals are reported against goals of 50, 100 and 200; 75 saved report 100,
 		// 75 and 37.5.
-		PluginManager.social.ReportAchievement(eAchievement.dustoff_lvl_1, Mathf.Min(((float)User.SavedSoldiers) / 50.0f * 100.0f, 100.0f));
-		PluginManager.social.ReportAchievement(eAchievement.dustoff_lvl_2, Mathf.Min(((float)User.SavedSoldiers) / 100.0f * 100.0f, 100.0f));
-		PluginManager.social.ReportAchievement(eAchievement.dustoff_lvl_3, Mathf.Min(((float)User.SavedSoldiers) / 200.0f * 100.0f, 100.0f));
+		PluginManager.social.ReportAchievement(eAchievement.dustoff_lvl_1, Mathf.Min(User.SavedSoldiers / 50.0f * 100.0f, 100.0f));
+		PluginManager.social.ReportAchievement(eAchievement.dustoff_lvl_2, Mathf.Min(User.SavedSoldiers / 100.0f * 100.0f, 100.0f));
+		PluginManager.social.ReportAchievement(eAchievement.dustoff_lvl_3, Mathf.Min(User.SavedSoldiers / 200.0f * 100.0f, 100.0f));
 
 		if(s.isRambo)
 		{

@@ -226,11 +226,9 @@ public class HeliWeapon : MonoBehaviour
             }
         }
 
-        int childrem = ammoBox.childCount;
-
         // Ammo is pooled as children of ammoBox. With none left, the timer is not reset, so a shot
         // is retried every frame.
-        if (childrem > 0)
+        if (ammoBox.childCount > 0)
         {
             ammo = ammoBox.GetChild(0).gameObject;
             // fireCone is the maximum random spread in degrees on pitch and yaw.

@@ -111,8 +111,7 @@ public class JeepConvoy : MonoBehaviour {
 
             if (audio_movement != null)
             {
-                FMOD.Studio.ATTRIBUTES_3D temp = FMOD.Studio.UnityUtil.to3DAttributes(gameObject);
-                audio_movement.set3DAttributes(temp);
+                audio_movement.set3DAttributes(FMOD.Studio.UnityUtil.to3DAttributes(gameObject));
             }
             if (audio_movement_distance != null)
             {

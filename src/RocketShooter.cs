@@ -157,8 +157,7 @@ public class RocketShooter : MonoBehaviour {
                 {
                     // Rockets are pooled as children of rocketHolder; the reference is taken
                     // before the delay.
-                    int cC = rocketHolder.childCount;
-                    if (cC > 0) {
+                    if (rocketHolder.childCount > 0) {
                         nextRocket = rocketHolder.GetChild(0).gameObject;
                         
                         //wait for a bit

@@ -129,8 +129,7 @@ public class TankController : MonoBehaviour {
             //audio
             if (audio_movement != null)
             {
-                FMOD.Studio.ATTRIBUTES_3D temp = FMOD.Studio.UnityUtil.to3DAttributes(gameObject);
-                audio_movement.set3DAttributes(temp);
+                audio_movement.set3DAttributes(FMOD.Studio.UnityUtil.to3DAttributes(gameObject));
             }
             if (audio_movement_distance != null)
             {
