@@ -515,5 +515,5 @@ public class CGame : MonoBehaviour {
 	/// Seconds before the first and each repeated missing-gamepad alert.
 	/// </summary>
 	private const float PopupTimeout = 3.0f;
-	private float ControllerDetectTimeout = 3.0f;
+	private float ControllerDetectTimeout = PopupTimeout;
 }

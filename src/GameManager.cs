@@ -685,7 +685,7 @@ public class GameManager : MonoBehaviour {
 			
 			CGame.popupLayer.CloseTutorialGUI();
 			
-			if(mission.Level == 25)
+			if(mission.Level == CGame.LEVELCOUNT)
 			{
 				if(weapon!=null)
 				{

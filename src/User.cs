@@ -231,7 +231,7 @@ public class User
 		return Mission.GetMission(level).GetMedalType(GetMissionTime(level));
 	}
 
-	public static bool IsAllMissionCompleted() { return ActLevel >= 25; }
+	public static bool IsAllMissionCompleted() { return ActLevel >= CGame.LEVELCOUNT; }
 	
 	/// <summary>
 	/// DeleteAll clears every pref key, including ones outside this class, such as TUTORIAL_PLAYED.
